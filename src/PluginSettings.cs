@@ -39,7 +39,8 @@ namespace RenbeRix
             var payloadPart = Base64UrlEncode(Encoding.UTF8.GetBytes(ToJson(payload)));
             var unsigned = headerPart + "." + payloadPart;
 
-            using (var key = new ECDsaCng(CngKey.Import(Convert.FromBase64String(base64PrivateKey), CngKeyBlobFormat.Pkcs8PrivateBlob)))
+            using (var cngKey = CngKey.Import(Convert.FromBase64String(base64PrivateKey), CngKeyBlobFormat.Pkcs8PrivateBlob))
+            using (var key = new ECDsaCng(cngKey))
             {
                 key.HashAlgorithm = CngAlgorithm.Sha256;
                 var signature = key.SignData(Encoding.UTF8.GetBytes(unsigned));
