@@ -43,23 +43,23 @@ namespace RenbeRix
             var webViewEnvironment = await CoreWebView2Environment.CreateAsync(null, userDataFolder);
             await WebView.EnsureCoreWebView2Async(webViewEnvironment);
 
-            // Attach the signed JWT to every request targeted at the configured backend
-            var privateKey = WebTabPluginDefinition.Settings?.GetProperty("PrivateKey");
-            var appUrlForHeader = WebTabPluginDefinition.Settings?.GetProperty("AppUrl");
-            if (!string.IsNullOrEmpty(privateKey) && !string.IsNullOrEmpty(appUrlForHeader)
-                && Uri.TryCreate(appUrlForHeader, UriKind.Absolute, out var appUri))
+            // Attach the signed JWT to every request targeted at the configured backend,
+            // with the settings of the moment, so that settings loaded after this view still apply
+            WebView.CoreWebView2.AddWebResourceRequestedFilter("*", CoreWebView2WebResourceContext.All);
+            WebView.CoreWebView2.WebResourceRequested += (_, args) =>
             {
-                WebView.CoreWebView2.AddWebResourceRequestedFilter("*", CoreWebView2WebResourceContext.All);
-                WebView.CoreWebView2.WebResourceRequested += (_, args) =>
-                {
-                    if (!Uri.TryCreate(args.Request.Uri, UriKind.Absolute, out var uri))
-                        return;
-                    if (!string.Equals(uri.Host, appUri.Host, StringComparison.OrdinalIgnoreCase) || uri.Port != appUri.Port)
-                        return;
-                    var jwt = PluginSettings.CreateJwt(privateKey);
-                    args.Request.Headers.SetHeader("Authorization", "Bearer " + jwt);
-                };
-            }
+                var privateKey = WebTabPluginDefinition.Settings?.GetProperty("PrivateKey");
+                var appUrlForHeader = WebTabPluginDefinition.Settings?.GetProperty("AppUrl");
+                if (string.IsNullOrEmpty(privateKey) || string.IsNullOrEmpty(appUrlForHeader)
+                    || !Uri.TryCreate(appUrlForHeader, UriKind.Absolute, out var appUri))
+                    return;
+                if (!Uri.TryCreate(args.Request.Uri, UriKind.Absolute, out var uri))
+                    return;
+                if (!string.Equals(uri.Host, appUri.Host, StringComparison.OrdinalIgnoreCase) || uri.Port != appUri.Port)
+                    return;
+                var jwt = PluginSettings.CreateJwt(privateKey);
+                args.Request.Headers.SetHeader("Authorization", "Bearer " + jwt);
+            };
 
             // Unregister any stale service workers left over from previous
             // versions. Chromium otherwise keeps serving a cached script even
@@ -90,13 +90,13 @@ namespace RenbeRix
         private bool NavigateToConfiguredUrl()
         {
             var url = WebTabPluginDefinition.Settings?.GetProperty("AppUrl");
-            if (string.IsNullOrEmpty(url))
+            if (string.IsNullOrEmpty(url) || !Uri.TryCreate(url, UriKind.Absolute, out var uri))
                 return false;
 
             // Staleness of the service worker script is handled by an inline
             // unregistration script that is injected into every new document
             // (see InitializeWebViewAsync).
-            WebView.Source = new Uri(url);
+            WebView.Source = uri;
             return true;
         }
 
