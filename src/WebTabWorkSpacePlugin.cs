@@ -37,7 +37,7 @@ namespace RenbeRix
                 ViewAndLayoutItem.Layout = new[] { new System.Drawing.Rectangle(0, 0, 1000, 1000) };
 
                 Log("Calling InsertViewItemPlugin");
-                ViewAndLayoutItem.InsertViewItemPlugin(0, _viewItemPlugin! as ViewItemPlugin, new Dictionary<string, string>());
+                ViewAndLayoutItem.InsertViewItemPlugin(0, _viewItemPlugin, new Dictionary<string, string>());
 
                 Log("Init() completed successfully");
             }
